@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class CFX_Demo_RotateCamera : MonoBehaviour {
+	/// <summary>
+	/// Static, so one flag starts or stops every rotating camera.
+	/// </summary>
+	public static bool rotating = true;
+	public Transform rotationCenter;
+	public float speed = 30;
+	
+	void Update ()
+	{
+		if(rotating)
+			transform.RotateAround(rotationCenter.position, Vector3.up, speed*Time.deltaTime);
+	}
+}
