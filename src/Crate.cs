@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A crate restarts as any knockable block does.
+/// </summary>
+public class Crate : TurnToDestructable 
+{
+}
