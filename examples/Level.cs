@@ -99,12 +99,17 @@ public class Level
 	// One second a clip.
 	static MegaMorphAnimClip Clip(string name, float start) { return new MegaMorphAnimClip(name, start, start + 1); }
 
+	// Where a world point is on the screen.
+	public Vector2 ScreenPoint(Vector3 world)
+	{
+		Vector3 offset = (world - camera.transform.position) * (Screen.height / (2 * camera.orthographicSize));
+		return new Vector2(Screen.width / 2 + offset.x, Screen.height / 2 + offset.y);
+	}
+
 	// A finger on the screen over a world point, for one frame.
 	public void Touch(Vector3 world, TouchPhase phase)
 	{
-		float pixels = Screen.height / (2 * camera.orthographicSize);
-		Vector3 offset = (world - camera.transform.position) * pixels;
-		Input.touches = new[] { new Touch { position = new Vector2(Screen.width / 2 + offset.x, Screen.height / 2 + offset.y), phase = phase } };
+		Input.touches = new[] { new Touch { position = ScreenPoint(world), phase = phase } };
 		Host.Frame();
 		Input.touches = new Touch[0];
 	}

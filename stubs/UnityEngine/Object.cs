@@ -35,8 +35,7 @@ namespace UnityEngine
 		public static void Destroy(Object obj)
 		{
 			obj.destroyed = true;
-			GameObject gone = obj as GameObject;
-			if (gone == null)
+			if (!(obj is GameObject gone))
 				return;
 			foreach (Transform child in gone.transform.children.ToArray())
 				Destroy(child.gameObject);
