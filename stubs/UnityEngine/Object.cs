@@ -46,7 +46,7 @@ namespace UnityEngine
 
 		public static Object FindObjectOfType(Type type)
 		{
-			return Host.Active().SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+			return Host.Components().FirstOrDefault(type.IsInstanceOfType);
 		}
 	}
 
