@@ -792,7 +792,7 @@ public class Ball : MonoBehaviour
 				break;
 			case ResizeType.shrink:
 				//shrink
-				transform.localScale *= sizeShrinkPercentage;
+				transform.localScale *= 1 - sizeShrinkPercentage;
 				break;
 			case ResizeType.switchSize:
 				// Switches between originalSize and 0.75 on each call; an exact comparison is

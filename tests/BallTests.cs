@@ -167,7 +167,7 @@ public class BallTests
 		level.ball.ResizeBall(ResizeType.switchSize);
 		Assert.Equal(0.75f, level.ball.transform.localScale.x, 3);
 		level.ball.ResizeBall(ResizeType.shrink);
-		Assert.Equal(0.75f * 0.2f, level.ball.transform.localScale.x, 3);
+		Assert.Equal(0.75f * 0.8f, level.ball.transform.localScale.x, 3);
 	}
 
 	[Fact]
