@@ -107,10 +107,10 @@ public class Level
 	}
 
 	// A finger on the screen over a world point, for one frame.
-	public void Touch(Vector3 world, TouchPhase phase)
+	public void Touch(Vector3 world, TouchPhase phase, bool fixedStep = true)
 	{
 		Input.touches = new[] { new Touch { position = ScreenPoint(world), phase = phase } };
-		Host.Frame();
+		Host.Frame(fixedStep);
 		Input.touches = new Touch[0];
 	}
 }

@@ -232,6 +232,15 @@ public class Ball : MonoBehaviour
 	}
 	
 	//UPDATE
+	
+	// A finger lifted in a frame with no physics step is seen here, not in FixedUpdate.
+	void Update()
+	{
+		if(Input.touches.Length > 0 && !tutorial && Input.GetTouch(0).phase == TouchPhase.Ended && (ballState == BallState.dragMode || ballState == BallState.slingshotDrag))
+		{
+			EndActive();
+		}
+	}
 
 	void FixedUpdate()
 	{

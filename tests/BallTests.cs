@@ -39,6 +39,17 @@ public class BallTests
 		Assert.Empty(level.ball.audio.played);
 	}
 
+	[Fact]
+	public void AReleaseInAFrameWithNoFixedStepStillLetsTheBallGo()
+	{
+		Level level = new Level();
+		Host.Frame();
+		level.Touch(level.ball.transform.position, TouchPhase.Began);
+		level.Touch(level.ball.transform.position, TouchPhase.Ended, false);
+		Host.Frame();
+		Assert.Equal(BallState.moveMode, level.ball.ballState);
+	}
+
 	// The ball on a slingshot whose shoot zone is at the origin and whose own collider, behind,
 	// is below it or around the ball; eased down-left, then touched.
 	static Level Slingshot(Vector3 colliderSize)
