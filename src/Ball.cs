@@ -110,6 +110,9 @@ public class Ball : MonoBehaviour
 	private bool stucked = false;
 	private float secondsUntilRestart = 0.0f;
 	
+	//a life is being lost
+	private bool losing = false;
+	
 	//ball restat
 	private int randomizer;
 	
@@ -455,7 +458,7 @@ public class Ball : MonoBehaviour
 		}
 		else if(ballManager.GetBallsInGame() == 1 && ballManager.realBall.renderer.enabled == false || gameObject == ballManager.realBall && ballManager.GetBallsInGame() == 0)
 		{
-			if(ballState != BallState.idleMode)
+			if(ballState != BallState.idleMode && !losing)
 			{
 				StartCoroutine(Lose(stucked));
 			}
@@ -469,6 +472,7 @@ public class Ball : MonoBehaviour
 	//life lost coroutine
 	public IEnumerator Lose(bool stucked)
 	{
+		losing = true;
 		if(stucked == true)
 		{
 			animator.Stop();
@@ -505,6 +509,7 @@ public class Ball : MonoBehaviour
 		{
 			rigidbody.velocity = Vector3.zero;
 		}
+		losing = false;
 		TryAgain();
 	}
 	

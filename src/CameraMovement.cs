@@ -89,7 +89,7 @@ public class CameraMovement : MonoBehaviour
 		{
 			//camera folow
 			//if has clamping limits
-			if(minMaxX != Vector2.zero || minMaxY != Vector2.zero)
+			if((minMaxX != Vector2.zero || minMaxY != Vector2.zero) && ball)
 			{
 				transform.position = Vector3.SmoothDamp(transform.position, ball.transform.position + Vector3.back * 20.0f, ref camVel, 0.25f);
 				transform.position = new Vector3(Mathf.Clamp(transform.position.x, minMaxX.x, minMaxX.y), Mathf.Clamp(transform.position.y, minMaxY.x, minMaxY.y), transform.position.z);

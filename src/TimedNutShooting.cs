@@ -47,7 +47,7 @@ public class TimedNutShooting : MonoBehaviour
 			// Target stays within the first 30% of the clip.
 			float normalizedTime = (Mathf.Cos(shotProgress)*0.5f + 0.5f) * 0.3f;
 			animation["Move"].normalizedTime = Mathf.Lerp(animation["Move"].normalizedTime,normalizedTime,0.1f);
-			cannon.animation["Move"].normalizedTime = Mathf.Lerp(animation["Move"].normalizedTime,normalizedTime,0.1f);
+			cannon.animation["Move"].normalizedTime = Mathf.Lerp(cannon.animation["Move"].normalizedTime,normalizedTime,0.1f);
 			if ( Time.time - shootTime > shootRate ) 
 			{
 				nutManager.SpawnNut( this );

@@ -22,7 +22,7 @@ public class TrampolineDebug : MonoBehaviour
 	        
 	        time = Time.time;
 	    }
-	    if(animation.IsPlaying("trampoline") && Time.time - time > endAnimTime)
+	    if(animation.IsPlaying("trampoline") && !animation.IsPlaying("idle") && Time.time - time > endAnimTime)
 	    {
 	        animation.CrossFade("idle");
 	        animator.PlayClip(0);
