@@ -25,10 +25,10 @@ public class MenuButtons : MonoBehaviour
 		    int level = PlayerPrefs.GetInt("LevelNO" ) + 1; 
 		    // Levels are counted from zero; past the group's last level it goes back to level 0
 		    // and the stored group id goes up by one.
-		    if (level < QualatraLevelManager.LevelManager.GetLevelsCountInGroup(QualatraLevelManager.LevelManager.GetCurrentGroup())) 
+		    if (level < LevelManager.GetLevelsCountInGroup(LevelManager.GetCurrentGroup())) 
 		    { 
 		        Debug.Log("siguiente");
-		        QualatraLevelManager.LevelManager.SetCurrentLevelInCurrentGroup(level); 
+		        LevelManager.SetCurrentLevelInCurrentGroup(level); 
 		        PlayerPrefs.SetInt("LevelNO", level); 
 		    }
 		    else 
